@@ -9,18 +9,18 @@ namespace FritzTraffic
     {
         private string xmldata = "<?xml version=\"1.0\" encoding=\"utf-8\"?><s:Envelope s:encodingStyle=\"http://schemas.xmlsoap.org/soap/encoding/\" xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><u:GetAddonInfos xmlns:u=\"urn:schemas-upnp-org:service:WANCommonInterfaceConfig:1\" /></s:Body></s:Envelope>";
 
-        public string ReconnectFritzBox(string line)
+        public string ReconnectFritzBox(string host)
         {
             string response = null;
 
             string workpath = Environment.CurrentDirectory;
             string exepath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             // Only an empty string falls back to the default host name.
-            if (line == "")
+            if (host == "")
             {
-                line = "fritz.box";
+                host = "fritz.box";
             }
-            string url = "http://" + line + ":49000/igdupnp/control/WANCommonIFC1";
+            string url = "http://" + host + ":49000/igdupnp/control/WANCommonIFC1";
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
             req.Method = "POST";
             req.ContentType = "text/xml; charset=utf-8";
