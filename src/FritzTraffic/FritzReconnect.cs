@@ -13,7 +13,6 @@ namespace FritzTraffic
         {
             string response = null;
 
-            string workpath = Environment.CurrentDirectory;
             string exepath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             // Only an empty string falls back to the default host name.
             if (host == "")

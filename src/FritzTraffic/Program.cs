@@ -12,7 +12,7 @@ namespace FritzTraffic
             if (commandLine.Length != 1)
             {
                 var reconnect = new FritzReconnect();
-                var response = reconnect.ReconnectFritzBox(commandLine[1]);
+                reconnect.ReconnectFritzBox(commandLine[1]);
             }
         }
     }

@@ -43,7 +43,7 @@ namespace ReconnectFritz
                     sw.Close();
 
 
-                    var myResp = (HttpWebResponse)myReq.GetResponse();
+                    var myResp = myReq.GetResponse();
                     using (var sr = new System.IO.StreamReader(myResp.GetResponseStream()))
                     {
 
